@@ -27,9 +27,7 @@ namespace myBasicFunction
                 line[i] = 0;
                 for (int j = 0; j < imageContour.Cols; j++)//重置每行统计值
                 {
-                    // Each pixel is read through Get<int>, so on an 8-bit image the value that is
-                    // tested takes in neighbouring bytes, not just this one pixel.
-                    int pixelValue = imageContour.Get<int>(i, j);
+                    int pixelValue = imageContour.Get<byte>(i, j);
 
                     if (pixelValue > 0)
                     {
@@ -73,7 +71,7 @@ namespace myBasicFunction
                 column[i] = 0;
                 for (int j = 0; j < imageCrop.Rows; j++)//重置每行统计值
                 {
-                    int pixelValue = imageCrop.Get<int>(j, i);
+                    int pixelValue = imageCrop.Get<byte>(j, i);
 
                     if (pixelValue > 0)
                     {
@@ -157,6 +155,7 @@ namespace myBasicFunction
                 default:
                     break;
             }
+            imageCrop = imageCrop2;
 
 
         }
