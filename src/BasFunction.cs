@@ -454,8 +454,8 @@ namespace myBasicFunction
                {
                    for (int j = 0; j < image.Cols; j++)
                    {
-                       // Counts elements above zero, each read as a 32-bit int.
-                       if (image.Get<int>(i, j) > 0)
+                       // Counts 8-bit pixels above zero.
+                       if (image.Get<byte>(i, j) > 0)
                            count = count + 1;
 
                    }

@@ -25,9 +25,7 @@ namespace myBasicFunction
             for (int i = 0; i < image.Rows; i++)
                 for (int j = 0; j < image.Cols; j++)
                 {
-                    // Get<int> reads four bytes at each position, so on an 8-bit Mat the sum does
-                    // not equal the plain sum of pixel values.
-                    sum += image.Get<int>(i, j);
+                    sum += image.Get<byte>(i, j);
                 }
             threshould = sum / num;
         }
@@ -974,7 +972,7 @@ namespace myBasicFunction
         {
             int rows = lowerBound - upperBound;//裁剪区域行数
             int cols = rightBound - leftBound;//裁剪区域列数
-            Mat maskBlack = new Mat(imageRed.Size(), imageRed.Type());//黑色掩模
+            Mat maskBlack = new Mat(imageRed.Size(), imageRed.Type(), Scalar.All(0));//黑色掩模
             // Copies red-channel pixels only where the contour image is zero, so contour pixels
             // become black.
             imageRed.CopyTo(maskBlack, ~imageContour);//掩膜生成，去除轮廓线内信息
@@ -996,8 +994,7 @@ namespace myBasicFunction
             Cv2.MorphologyEx(binary, foosion, MorphTypes.Close, element);//形态学闭操作
             Mat kernelErode = Cv2.GetStructuringElement(MorphShapes.Rect, new OpenCvSharp.Size(10, 1));//竖直方向腐蚀，去除三角区
             Mat erode = new Mat();
-            // Erodes with the 5×5 element; kernelErode (10×1) is created but not used.
-            Cv2.Erode(foosion, erode, element);
+            Cv2.Erode(foosion, erode, kernelErode);
 
             Mat dataSobel = new Mat();
             Sobel(erode, out dataSobel);

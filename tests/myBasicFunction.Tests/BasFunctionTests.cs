@@ -27,5 +27,28 @@ namespace myBasicFunction.Tests
             Assert.Equal(new[] { 5, 7, 9 }, columns);
             Assert.Equal(new[] { 6, 15 }, rows);
         }
+
+        [Fact]
+        public void CountTakesValuesAboveZero()
+        {
+            BasFunction.Count(new[] { 3, 0, -2, 1 }, out int count);
+            Assert.Equal(2, count);
+            BasFunction.Count(new[,] { { 1, 0 }, { -1, 5 } }, out count);
+            Assert.Equal(2, count);
+            BasFunction.Count(new[,] { { 0.5, 0.0 }, { -0.5, 2.0 } }, out count);
+            Assert.Equal(2, count);
+
+            Mat image = new Mat(1, 8, MatType.CV_8UC1);
+            image.SetArray(new byte[] { 200, 200, 200, 200, 0, 0, 0, 0 });
+            BasFunction.Count(image, out count);
+            Assert.Equal(4, count);
+
+            Mat ints = new Mat(2, 3, MatType.CV_32SC1);
+            ints.SetArray(new[] { 5, 0, -3, 0, 7, 9 });
+            BasFunction.MatCount(ints, 1, out int[] columns);
+            BasFunction.MatCount(ints, 2, out int[] rows);
+            Assert.Equal(new[] { 1, 1, 1 }, columns);
+            Assert.Equal(new[] { 1, 2 }, rows);
+        }
     }
 }

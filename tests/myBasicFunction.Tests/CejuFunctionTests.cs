@@ -36,5 +36,29 @@ namespace myBasicFunction.Tests
             Assert.Equal(0, left);
             Assert.True(crop.Empty());
         }
+
+        [Fact]
+        public void AverageThresholdAndBrightnessLeaveOutZeros()
+        {
+            Mat image = new Mat(2, 2, MatType.CV_8UC1);
+            image.SetArray(new byte[] { 0, 100, 200, 0 });
+            CejuFunction.AverageThreshold(image, out double threshold);
+            Assert.Equal(150, threshold);
+            Assert.Equal(2.5, CejuFunction.AverageBrightness(new[,] { { 0, 2.0 }, { 3.0, 0 } }));
+        }
+
+        [Fact]
+        public void GlueAreaFindsTheBrightSpot()
+        {
+            Mat contour = new Mat(200, 300, MatType.CV_8UC1, Scalar.All(0));
+            Cv2.Line(contour, new Point(0, 150), new Point(299, 150), Scalar.All(255));
+            Mat red = new Mat(200, 300, MatType.CV_8UC1, Scalar.All(40));
+            Cv2.Rectangle(red, new Point(120, 60), new Point(179, 89), Scalar.All(200), -1);
+            CejuFunction.GlueArea(contour, red, out Mat result, 20, 180, 20, 280);
+            // The 3x3 blur lifts the ring around the spot over the mean, so 119-180 x 59-90 pass the
+            // threshold; the 10x1 erosion (anchor 5) keeps columns 124-176 of it.
+            Assert.Equal(new Rect(124, 59, 53, 32), Cv2.BoundingRect(result));
+            Assert.Equal(53 * 32, Cv2.CountNonZero(result.InRange(255, 255)));
+        }
     }
 }
