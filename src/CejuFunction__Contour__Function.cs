@@ -1061,8 +1061,8 @@ namespace myBasicFunction
         public static void GetLowerWaist(Mat imageContour, out int[] lowerWaist, int upperBound, int lowerBound, int[] dataArea)
         {
             Mat inter = new Mat();
-            // The crop starts at column dataArea[0], so row is indexed from 0, yet the loops below
-            // use dataArea coordinates as indices.
+            // The crop starts at column dataArea[0], so row is indexed from 0 and the loops below
+            // move their image columns back by dataArea[0].
             BasFunction.InterceptMat(imageContour, out inter, upperBound - 10, lowerBound - 20, dataArea[0], dataArea[3]);
             int[,] array = BasFunction.Mat2Array(inter);
             array = BasFunction.ConversionRange(array);
@@ -1072,16 +1072,16 @@ namespace myBasicFunction
 
             for (int i = dataArea[0]; i < dataArea[3]; i++)
             {
-                if (row[i] > 0)
+                if (row[i - dataArea[0]] > 0)
                 {
                     topWaist = i - 1;
                     break;
                 }
             }
 
-            for (int j = dataArea[3]; j > dataArea[0]; j--)
+            for (int j = dataArea[3] - 1; j > dataArea[0]; j--)
             {
-                if (row[j] > 0)
+                if (row[j - dataArea[0]] > 0)
                 {
                     bottomWaist = j + 1;
                     break;
@@ -1741,7 +1741,7 @@ namespace myBasicFunction
                 }
             }
 
-            for (int i = lowerY - 1; i > 0; i--)
+            for (int i = lowerY; i > 0; i--)
             {
                 if (arrayData[i, basic] > 0)
                 {

@@ -60,5 +60,37 @@ namespace myBasicFunction.Tests
             Assert.Equal(new Rect(124, 59, 53, 32), Cv2.BoundingRect(result));
             Assert.Equal(53 * 32, Cv2.CountNonZero(result.InRange(255, 255)));
         }
+
+        [Fact]
+        public void WaistsAreTheColumnsAtTheContourSides()
+        {
+            Mat image = new Mat(200, 1500, MatType.CV_8UC1, Scalar.All(0));
+            Cv2.Rectangle(image, new Point(300, 50), new Point(1199, 150), Scalar.All(255), -1);
+            CejuFunction.GetWaist(image, out int[] upperWaist, 60, 140, 700);
+            Assert.Equal(new[] { 300, 1199 }, upperWaist);
+            CejuFunction.GetLowerWaist(image, out int[] lowerWaist, 60, 170, new[] { 100, 0, 0, 1300 });
+            Assert.Equal(new[] { 299, 1200 }, lowerWaist);
+        }
+
+        [Fact]
+        public void UpperAndLowerLinesOfTheDataArea()
+        {
+            // A neck at rows 150-159, a chamfered row band at 160-169 and the body at 170-249.
+            Mat image = new Mat(400, 400, MatType.CV_8UC1, Scalar.All(0));
+            Cv2.Rectangle(image, new Point(180, 150), new Point(219, 159), Scalar.All(255), -1);
+            Cv2.Rectangle(image, new Point(110, 160), new Point(289, 169), Scalar.All(255), -1);
+            Cv2.Rectangle(image, new Point(100, 170), new Point(299, 249), Scalar.All(255), -1);
+            CejuFunction.BRIVANORDataArea(image, out int[] dataArea);
+            Assert.Equal(new[] { 150, 250, 99, 300 }, dataArea);
+            int[,] data = BasFunction.InterceptArray(BasFunction.ConversionRange(BasFunction.Mat2Array(image)), 150, 250, 99, 300);
+
+            // Row 10 is the first with over 4/5 of 201 columns white: columns 110-289, 11-190 here.
+            CejuFunction.UpperLine(data, dataArea, out int[] upperX);
+            Assert.Equal(new[] { 11, 191 }, upperX);
+            // Column 50 (image column 149) is white from row 10 to the last row, 99.
+            CejuFunction.LowerLine(data, 50, out int upperY, out int lowerY);
+            Assert.Equal(10, upperY);
+            Assert.Equal(99, lowerY);
+        }
     }
 }
