@@ -604,8 +604,8 @@ namespace myBasicFunction
             {
                 for(int j=leftBound;j<rightBound;j++)
                 {
-                    // Writes an int at each position regardless of the element type of the Mat.
-                    result.Set(i, j, value);
+                    // Writes the value as the 8-bit element of the image.
+                    result.Set(i, j, (byte)value);
                 }
             }
         }

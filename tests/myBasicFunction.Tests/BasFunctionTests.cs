@@ -50,5 +50,15 @@ namespace myBasicFunction.Tests
             Assert.Equal(new[] { 1, 1, 1 }, columns);
             Assert.Equal(new[] { 1, 2 }, rows);
         }
+
+        [Fact]
+        public void SetNumberFillsOnlyItsRegion()
+        {
+            Mat image = new Mat(4, 8, MatType.CV_8UC1, Scalar.All(255));
+            BasFunction.SetNumber(image, out Mat result, 1, 3, 2, 5, 0);
+            // Rows 1-2 by columns 2-4: 6 of the 32 pixels.
+            Assert.Equal(26, Cv2.CountNonZero(result));
+            Assert.Equal(0, Cv2.CountNonZero(result[1, 3, 2, 5]));
+        }
     }
 }

@@ -92,5 +92,24 @@ namespace myBasicFunction.Tests
             Assert.Equal(10, upperY);
             Assert.Equal(99, lowerY);
         }
+
+        [Fact]
+        public void SplitAreaBlanksTheNarrowSideAndTheTop()
+        {
+            Mat right = Bands(600, 1500, 100, 299, 500, 1299);
+            Cv2.Rectangle(right, new Point(600, 0), new Point(699, 299), Scalar.All(255), -1);
+            CejuFunction.SplitArea(right, BasFunction.Mat2Array(right), "right", out Mat result);
+            Assert.Equal(800 * 150, Cv2.CountNonZero(result));
+            Assert.Equal(800 * 150, Cv2.CountNonZero(result[350, 500, 500, 1300]));
+
+            Mat left = Bands(600, 1500, 100, 899, 1100, 1299);
+            CejuFunction.SplitArea(left, BasFunction.Mat2Array(left), "left", out result);
+            Assert.Equal(800 * 150, Cv2.CountNonZero(result[350, 500, 100, 900]));
+            Assert.Equal(800 * 150, Cv2.CountNonZero(result));
+
+            Mat other = Bands(600, 1500, 100, 299, 500, 1299);
+            CejuFunction.SplitArea(other, BasFunction.Mat2Array(other), "up", out result);
+            Assert.Equal(1000 * 150, Cv2.CountNonZero(result));
+        }
     }
 }
