@@ -998,16 +998,16 @@ namespace myBasicFunction
 
             Mat dataSobel = new Mat();
             Sobel(erode, out dataSobel);
-            result = new Mat(imageRed.Size(), imageRed.Type());//新建空白图像
+            result = new Mat(imageRed.Size(), imageRed.Type(), Scalar.All(0));//新建空白图像
 
             // Writes the processed ROI back at its original offset; all pixels outside the ROI
-            // keep the state left by the Mat constructor.
+            // stay black.
             for (int i = 0; i < rows; i++)
             {
                 for (int j = 0; j < cols; ++j)
                 {
-                    int pixelValue = erode.Get<int>(i, j);
-                    result.Set<int>(i + upperBound, j + leftBound, pixelValue);
+                    byte pixelValue = erode.Get<byte>(i, j);
+                    result.Set<byte>(i + upperBound, j + leftBound, pixelValue);
                 }
             }
         }
