@@ -92,7 +92,8 @@ namespace myBasicFunction.Tests
             Assert.Equal(new[] { 150, 250, 99, 300 }, dataArea);
             int[,] data = BasFunction.InterceptArray(BasFunction.ConversionRange(BasFunction.Mat2Array(image)), 150, 250, 99, 300);
 
-            // Row 10 is the first with over 4/5 of 201 columns white: columns 110-289, 11-190 here.
+            // Row 10 is the first with over 4/5 of 201 columns white: columns 110-289, 11-190 here,
+            // so its first white column and the first empty one after it.
             CejuFunction.UpperLine(data, dataArea, out int[] upperX);
             Assert.Equal(new[] { 11, 191 }, upperX);
             // Column 50 (image column 149) is white from row 10 to the last row, 99.
