@@ -48,9 +48,8 @@ namespace myBasicFunction
                 }
             }
 
-            // Scans upward and stops before cropUpperBorder; if nothing is found, cropLowerBorder
-            // stays 0 and the slice below has a negative height.
-            for (int i = line.Length - 1; i > cropUpperBorder; i--)
+            // Scans upward down to cropUpperBorder, so a contour on one row gives a one-row crop.
+            for (int i = line.Length - 1; i >= cropUpperBorder; i--)
             {
                 if (line[i] > 0)
                 {
@@ -60,7 +59,7 @@ namespace myBasicFunction
             }
 
             //继续左右裁剪
-            imageCrop = imageContour[cropUpperBorder, cropLowerBorder, 0, imageContour.Cols - 1];
+            imageCrop = imageContour[cropUpperBorder, cropLowerBorder + 1, 0, imageContour.Cols];
 
             // Per-column counts over the vertically cropped image, used to find two separate white
             // bands from the left and from the right.
@@ -136,7 +135,7 @@ namespace myBasicFunction
                     if (valueLeft[1] - valueLeft[0] < 500 && valueLeft[3] - valueLeft[2] > 500)
                     {
                         if (valueLeft[2] - valueLeft[1] > 100)
-                            imageCrop2 = imageCrop[0, imageCrop.Rows - 1, valueLeft[2], valueLeft[3]];
+                            imageCrop2 = imageCrop[0, imageCrop.Rows, valueLeft[2], valueLeft[3] + 1];
                     }
                     // cropLeftBorder is set whether or not the width test passed, so it is a
                     // column offset into imageCrop and not into imageContour.
@@ -146,7 +145,7 @@ namespace myBasicFunction
                     if (valueLeft[3] - valueLeft[2] < 500 && valueLeft[1] - valueLeft[0] > 500)
                     {
                         if (valueLeft[2] - valueLeft[1] > 100)
-                            imageCrop2 = imageCrop[0, imageCrop.Rows - 1, valueLeft[0], valueLeft[1]];
+                            imageCrop2 = imageCrop[0, imageCrop.Rows, valueLeft[0], valueLeft[1]];
                     }
                     // On the left view the kept band starts at valueLeft[0], so this is the offset
                     // that is reported.

@@ -29,16 +29,16 @@ namespace myBasicFunction.Tests
             CejuFunction.Crop(Bands(600, 1500, 100, 299, 500, 1299), "right", out int upper, out int left, out Mat crop);
             Assert.Equal(350, upper);
             Assert.Equal(499, left);
-            // Rows 350-497 and columns 499 (the gap) to 1298.
-            Assert.Equal(new Size(800, 148), crop.Size());
+            // Rows 350-499 and columns 499 (the gap) to 1299.
+            Assert.Equal(new Size(801, 150), crop.Size());
             Assert.Equal(0, Cv2.CountNonZero(crop.Col(0)));
-            Assert.Equal(799 * 148, Cv2.CountNonZero(crop));
+            Assert.Equal(800 * 150, Cv2.CountNonZero(crop));
 
             CejuFunction.Crop(Bands(600, 1500, 100, 899, 1100, 1299), "left", out upper, out left, out crop);
             Assert.Equal(350, upper);
             Assert.Equal(100, left);
-            Assert.Equal(new Size(800, 148), crop.Size());
-            Assert.Equal(800 * 148, Cv2.CountNonZero(crop));
+            Assert.Equal(new Size(800, 150), crop.Size());
+            Assert.Equal(800 * 150, Cv2.CountNonZero(crop));
 
             CejuFunction.Crop(Bands(600, 1500, 100, 299, 500, 1299), "up", out _, out left, out crop);
             Assert.Equal(0, left);
@@ -155,15 +155,15 @@ namespace myBasicFunction.Tests
             Assert.Equal(30, average);
             Assert.Equal(1, line[30, 2]);
             CejuFunction.ExtractLines(array, out average, 2, 8);
-            Assert.Equal(170 / 6, average);
+            Assert.Equal(170 / 6.0, average);
 
             // From 30 the band starts at rows 50-79, so row 48 is passed over; it moves down to
             // rows 85-114, where the four hits on row 100 and two on row 110 make 5 or more.
             CejuFunction.ExtractLines(array, out line, out average, 2, 8, 30);
-            Assert.Equal((4 * 100 + 2 * 110) / 6, average);
+            Assert.Equal((4 * 100 + 2 * 110) / 6.0, average);
             Assert.Equal(1, line[110, 7]);
             CejuFunction.ExtractLines(array, out average, 2, 8, 30);
-            Assert.Equal((4 * 100 + 2 * 110) / 6, average);
+            Assert.Equal((4 * 100 + 2 * 110) / 6.0, average);
             // Upward from 110 the band starts at rows 95-61, so row 100 is passed over; at rows
             // 80-46 each column is read from the bottom up.
             CejuFunction.ExtractLines2(array, out average, 2, 8, 110);
