@@ -164,8 +164,8 @@ namespace myBasicFunction
        /// <param name="arr">矩阵</param>
        public static int Max(int[] arr)
        {
-           // Starting at 0 means an empty or all-negative array returns 0, not its true maximum.
-           int max=0;
+           // Reading arr[0] first means an empty array throws instead of returning a value.
+           int max=arr[0];
            for (int i = 0; i < arr.Length; i++)
            {
                if (max < arr[i])
@@ -587,9 +587,8 @@ namespace myBasicFunction
             {
                 for(int j=0;j<cols;j++)
                 {
-                    // Reads and writes each element as int, so the copy is element-true only when
-                    // the Mat's elements are 32-bit ints.
-                    int s = image.Get<int>(i + upperBound, j + leftBound);
+                    // Reads and writes each element as a byte, for the 8-bit images that the callers pass.
+                    byte s = image.Get<byte>(i + upperBound, j + leftBound);
                     result.Set(i, j, s);
                 }
             }

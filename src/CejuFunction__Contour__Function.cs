@@ -204,9 +204,8 @@ namespace myBasicFunction
 
             BasFunction.Sum(row, out add);
             BasFunction.Count(row, out lineNum);
-            // add / lineNum is integer division, so the fraction is lost before the value is
-            // stored in the double. lineNum of zero throws DivideByZeroException.
-            averageCoordinate = add / lineNum;
+            // The whole part is an int division, so lineNum of zero still throws DivideByZeroException.
+            averageCoordinate = add / lineNum + (double)(add % lineNum) / lineNum;
         }
 
         /// <summary>
@@ -239,7 +238,7 @@ namespace myBasicFunction
 
             BasFunction.Sum(row, out add);
             BasFunction.Count(row, out lineNum);
-            averageCoordinate = add / lineNum;
+            averageCoordinate = add / lineNum + (double)(add % lineNum) / lineNum;
         }
 
         /// <summary>
@@ -293,8 +292,7 @@ namespace myBasicFunction
             int add = 0;
             BasFunction.Sum(row, out add);
             averageCoordinateNew = 0;
-            // This is integer division over the found rows, as in the other overloads.
-            averageCoordinateNew = add / lineNum;
+            averageCoordinateNew = (double)add / lineNum;
         }
 
         /// <summary>
@@ -338,7 +336,7 @@ namespace myBasicFunction
             int add = 0;
             BasFunction.Sum(row, out add);
             averageCoordinateNew = 0;
-            averageCoordinateNew = add / lineNum;
+            averageCoordinateNew = (double)add / lineNum;
         }
 
         /// <summary>
@@ -386,7 +384,7 @@ namespace myBasicFunction
             int add = 0;
             BasFunction.Sum(row, out add);
             averageCoordinateNew = 0;
-            averageCoordinateNew = add / lineNum;
+            averageCoordinateNew = (double)add / lineNum;
         }
 
         /// <summary>
@@ -431,7 +429,7 @@ namespace myBasicFunction
             int add = 0;
             BasFunction.Sum(row, out add);
             averageCoordinateNew = 0;
-            averageCoordinateNew = add / lineNum;
+            averageCoordinateNew = (double)add / lineNum;
         }
 
         /// <summary>
@@ -658,8 +656,8 @@ namespace myBasicFunction
             for (int i = 0; i < rows; i++)
                 for (int j = 0; j < cols; j++)
                 {
-                    int pixelValue1 = image.Get<int>(i + upperBound, j + leftBoundary);
-                    subtract.Set<int>(i, j, 255 - pixelValue1);
+                    int pixelValue1 = image.Get<byte>(i + upperBound, j + leftBoundary);
+                    subtract.Set<byte>(i, j, (byte)(255 - pixelValue1));
                 }
 
             // The 3×3 kernel has centre 5 and −1 on each side, so it sharpens; flat areas keep
@@ -730,8 +728,8 @@ namespace myBasicFunction
             for (int i = 0; i < rows; i++)
                 for (int j = 0; j < cols; j++)
                 {
-                    int pixelValue1 = image.Get<int>(i + upperBound, j + leftBoundary);
-                    subtract.Set<int>(i, j, 255 - pixelValue1);
+                    int pixelValue1 = image.Get<byte>(i + upperBound, j + leftBoundary);
+                    subtract.Set<byte>(i, j, (byte)(255 - pixelValue1));
                 }
 
             InputArray kernel = InputArray.Create(new int[,] {{0, -1, 0},  
@@ -887,11 +885,9 @@ namespace myBasicFunction
                     int pixelValue2 = image.Get<Vec3b>(i, j)[1];
                     int pixelValue3 = image.Get<Vec3b>(i, j)[2];
 
-                    // Set<int> writes 4 bytes into an 8-bit Mat, so neighbouring pixels are
-                    // overwritten as well.
-                    imageBlue.Set<int>(i, j, pixelValue1);
-                    imageGreen.Set<int>(i, j, pixelValue2);
-                    imageRed.Set<int>(i, j, pixelValue3);
+                    imageBlue.Set<byte>(i, j, (byte)pixelValue1);
+                    imageGreen.Set<byte>(i, j, (byte)pixelValue2);
+                    imageRed.Set<byte>(i, j, (byte)pixelValue3);
                 }
         }
 
@@ -1267,9 +1263,8 @@ namespace myBasicFunction
             BasFunction.Sum(line, out add);
             int lineNum = 0;
             BasFunction.Count(line, out lineNum);
-            // This is integer division; rows with no hit store 0 and fall out only if Count skips
-            // zeros.
-            result = add / lineNum;
+            // Rows with no hit store 0 and fall out because Count skips zeros; no hit at all throws.
+            result = add / lineNum + (double)(add % lineNum) / lineNum;
         }
 
         /// <summary>
@@ -1316,7 +1311,7 @@ namespace myBasicFunction
 
             int add = 0;
             BasFunction.Sum(line, out add);
-            result = add / lineNum;
+            result = (double)add / lineNum;
         }
 
         /// <summary>
@@ -1342,7 +1337,7 @@ namespace myBasicFunction
             BasFunction.Sum(line, out add);
             int lineNum = 0;
             BasFunction.Count(line, out lineNum);
-            result = add / lineNum;
+            result = add / lineNum + (double)(add % lineNum) / lineNum;
         }
 
         /// <summary>
@@ -1389,7 +1384,7 @@ namespace myBasicFunction
 
             int add = 0;
             BasFunction.Sum(line, out add);
-            result = add / lineNum;
+            result = (double)add / lineNum;
         }
 
         /// <summary>
