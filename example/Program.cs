@@ -5,7 +5,7 @@ using myBasicFunction;
 // Crops a contour image to the wide band of the view and labels the crop's height.
 // dotnet run --project example -- [image] [right|left] [output]
 string input = args.Length > 0 ? args[0] : "example/contour.png";
-string world = args.Length > 1 ? args[1] : "right";
+string direction = args.Length > 1 ? args[1] : "right";
 string output = args.Length > 2 ? args[2] : "crop.png";
 
 Mat image = Cv2.ImRead(input, ImreadModes.Grayscale);
@@ -15,7 +15,7 @@ if (image.Empty())
     return 1;
 }
 
-CejuFunction.Crop(image, world, out int cropUpperBorder, out int cropLeftBorder, out Mat imageCrop);
+CejuFunction.Crop(image, direction, out int cropUpperBorder, out int cropLeftBorder, out Mat imageCrop);
 Console.WriteLine("cropUpperBorder: " + cropUpperBorder);
 Console.WriteLine("cropLeftBorder: " + cropLeftBorder);
 if (imageCrop.Empty())

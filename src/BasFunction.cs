@@ -506,12 +506,12 @@ namespace myBasicFunction
             }
         }
 
-        public static void ChooseSize(double a,double b,string world,out double result)
+        public static void ChooseSize(double a,double b,string sizeChoose,out double result)
         {
             // A word other than "big" or "small" leaves the result at 0.0; on a tie either branch
             // gives the same value.
             result = 0.0;
-            switch (world)
+            switch (sizeChoose)
             {
                 case "big":
                     // Choosing between a and b by the word keeps one method for both the larger

@@ -14,8 +14,8 @@ namespace myBasicFunction
         /// 局部平均阈值
         /// </summary>
         /// <param name="image">图像</param>
-        /// <param name="threshould">平均阈值</param>
-        public static void AverageThreshold(Mat image, out double threshould)
+        /// <param name="threshold">平均阈值</param>
+        public static void AverageThreshold(Mat image, out double threshold)
         {
             // num comes from BasFunction.Count; if it is zero the division below gives infinity or
             // NaN and no exception is thrown.
@@ -27,7 +27,7 @@ namespace myBasicFunction
                 {
                     sum += image.Get<byte>(i, j);
                 }
-            threshould = sum / num;
+            threshold = sum / num;
         }
 
         /// <summary>
@@ -985,12 +985,12 @@ namespace myBasicFunction
             Mat binary = new Mat();
             Cv2.Threshold(blur, binary, value, 255, ThresholdTypes.Binary); //灰度二值化
 
-            Mat foosion = new Mat();
+            Mat closing = new Mat();
             Mat element = Cv2.GetStructuringElement(MorphShapes.Rect, new OpenCvSharp.Size(5, 5));
-            Cv2.MorphologyEx(binary, foosion, MorphTypes.Close, element);//形态学闭操作
+            Cv2.MorphologyEx(binary, closing, MorphTypes.Close, element);//形态学闭操作
             Mat kernelErode = Cv2.GetStructuringElement(MorphShapes.Rect, new OpenCvSharp.Size(10, 1));//竖直方向腐蚀，去除三角区
             Mat erode = new Mat();
-            Cv2.Erode(foosion, erode, kernelErode);
+            Cv2.Erode(closing, erode, kernelErode);
 
             Mat dataSobel = new Mat();
             Sobel(erode, out dataSobel);
@@ -1020,7 +1020,7 @@ namespace myBasicFunction
             BasFunction.InterceptMat(~imageContour, out inter, upperBound, lowerBound, 0, imageContour.Cols);
             int[,] array = BasFunction.Mat2Array(inter);
             array = BasFunction.ConversionRange(array);
-            int[] row = BasFunction.Sum(array, 1);
+            int[] col = BasFunction.Sum(array, 1);
 
             int topWaist = 0;
             int bottomWaist = 0;
@@ -1029,18 +1029,18 @@ namespace myBasicFunction
             // side; the ±1 step moves the result just inside the empty run.
             for (int i = middle; i > 1; i--)
             {
-                if (row[i] > 0)
+                if (col[i] > 0)
                 {
                     topWaist = i + 1;
                     break;
                 }
             }
 
-            // The loop limit is imageContour.Cols but it indexes row, so row must be at least that
+            // The loop limit is imageContour.Cols but it indexes col, so col must be at least that
             // long.
             for (int j = middle; j < imageContour.Cols; j++)
             {
-                if (row[j] > 0)
+                if (col[j] > 0)
                 {
                     bottomWaist = j - 1;
                     break;
@@ -1057,18 +1057,18 @@ namespace myBasicFunction
         public static void GetLowerWaist(Mat imageContour, out int[] lowerWaist, int upperBound, int lowerBound, int[] dataArea)
         {
             Mat inter = new Mat();
-            // The crop starts at column dataArea[0], so row is indexed from 0 and the loops below
+            // The crop starts at column dataArea[0], so col is indexed from 0 and the loops below
             // move their image columns back by dataArea[0].
             BasFunction.InterceptMat(imageContour, out inter, upperBound - 10, lowerBound - 20, dataArea[0], dataArea[3]);
             int[,] array = BasFunction.Mat2Array(inter);
             array = BasFunction.ConversionRange(array);
-            int[] row = BasFunction.Sum(array, 1);
+            int[] col = BasFunction.Sum(array, 1);
             int topWaist = 0;
             int bottomWaist = 0;
 
             for (int i = dataArea[0]; i < dataArea[3]; i++)
             {
-                if (row[i - dataArea[0]] > 0)
+                if (col[i - dataArea[0]] > 0)
                 {
                     topWaist = i - 1;
                     break;
@@ -1077,7 +1077,7 @@ namespace myBasicFunction
 
             for (int j = dataArea[3] - 1; j > dataArea[0]; j--)
             {
-                if (row[j - dataArea[0]] > 0)
+                if (col[j - dataArea[0]] > 0)
                 {
                     bottomWaist = j + 1;
                     break;
@@ -1097,31 +1097,31 @@ namespace myBasicFunction
         {
             // The per-index sums are scanned for two white bands, as in Crop: [start, end of
             // first, start of gap before last, end of last].
-            int[] row = BasFunction.Sum(array, 1);//统计每列白色数量
+            int[] col = BasFunction.Sum(array, 1);//统计每列白色数量
 
             int[] valueLeft = new int[4];//存储值
 
-            for (int i = 0; i < row.Length; i++)//求下分界线
+            for (int i = 0; i < col.Length; i++)//求下分界线
             {
-                if (row[i] > 0)
+                if (col[i] > 0)
                 {
                     valueLeft[0] = i;
                     break;
                 }
             }
 
-            for (int i = valueLeft[0]; i < row.Length; i++)
+            for (int i = valueLeft[0]; i < col.Length; i++)
             {
-                if (row[i] == 0)
+                if (col[i] == 0)
                 {
                     valueLeft[1] = i;
                     break;
                 }
             }
 
-            for (int i = row.Length - 1; i > valueLeft[1]; i--)//求上分界线
+            for (int i = col.Length - 1; i > valueLeft[1]; i--)//求上分界线
             {
-                if (row[i] > 0)
+                if (col[i] > 0)
                 {
                     valueLeft[3] = i;
                     break;
@@ -1130,7 +1130,7 @@ namespace myBasicFunction
 
             for (int i = valueLeft[3]; i > valueLeft[1]; i--)
             {
-                if (row[i] == 0)
+                if (col[i] == 0)
                 {
                     valueLeft[2] = i;
                     break;
@@ -1280,8 +1280,8 @@ namespace myBasicFunction
 
             // The column window starts 50 to 20 columns left of basic (the first shift runs before
             // the scan) and moves 5 columns left per pass until 5 rows hit.
-            int midBasic45 = (int)basic - 45;
-            int midBasic15 = (int)basic - 15;
+            int leftBoundNew = (int)basic - 45;
+            int rightBoundNew = (int)basic - 15;
             for (int i = 0; i < rows; i++)
             {
                 line[i] = 0;
@@ -1291,12 +1291,12 @@ namespace myBasicFunction
             BasFunction.Count(line, out lineNum);
             while (lineNum < 5)
             {
-                midBasic45 = midBasic45 - 5;
-                midBasic15 = midBasic15 - 5;
+                leftBoundNew = leftBoundNew - 5;
+                rightBoundNew = rightBoundNew - 5;
 
                 for (int i = upperBound; i < lowerBound; i++)
                 {
-                    for (int j = midBasic15; j > midBasic45; j--)
+                    for (int j = rightBoundNew; j > leftBoundNew; j--)
                     {
                         if (array[i, j] > 0)
                         {
@@ -1353,8 +1353,8 @@ namespace myBasicFunction
 
             // Mirror window to the right: columns basic+20 to basic+50, moving right by 5 per
             // pass.
-            int midBasic45 = (int)basic + 15;
-            int midBasic15 = (int)basic + 45;
+            int leftBoundNew = (int)basic + 15;
+            int rightBoundNew = (int)basic + 45;
             for (int i = 0; i < rows; i++)
             {
                 line[i] = 0;
@@ -1364,12 +1364,12 @@ namespace myBasicFunction
             BasFunction.Count(line, out lineNum);
             while (lineNum < 5)
             {
-                midBasic45 = midBasic45 + 5;
-                midBasic15 = midBasic15 + 5;
+                leftBoundNew = leftBoundNew + 5;
+                rightBoundNew = rightBoundNew + 5;
 
                 for (int i = upperBound; i < lowerBound; i++)
                 {
-                    for (int j = midBasic45; j < midBasic15; j++)
+                    for (int j = leftBoundNew; j < rightBoundNew; j++)
                     {
                         if (array[i, j] > 0)
                         {
@@ -1443,8 +1443,8 @@ namespace myBasicFunction
             Cv2.Erode(erode, erode, kernelErode);
             int[,] array = BasFunction.Mat2Array(erode);
             array = BasFunction.ConversionRange(array);
-            int[] row = BasFunction.Sum(array, 1);
-            int max = BasFunction.Max(row);
+            int[] col = BasFunction.Sum(array, 1);
+            int max = BasFunction.Max(col);
             int value = 0;
 
             // result is the same Mat object as imageContour, so the input image is blanked in
@@ -1457,7 +1457,7 @@ namespace myBasicFunction
                     // every column from there to the right edge is zeroed.
                     for (int i = imageRed.Cols - 1; i > 0; i--)
                     {
-                        if (row[i] > max - 50)
+                        if (col[i] > max - 50)
                         {
                             value = i;
                             break;
@@ -1474,7 +1474,7 @@ namespace myBasicFunction
                     // is zeroed.
                     for (int i = 0; i < imageRed.Cols; i++)
                     {
-                        if (row[i] > max - 50)
+                        if (col[i] > max - 50)
                         {
                             value = i;
                             break;
@@ -1645,16 +1645,16 @@ namespace myBasicFunction
         /// <param name="upperX">提取的上端边界横坐标数据，[左右]</param>
         public static void UpperLine(int[,] arrayData, int[] dataArea, out int[] upperX)
         {
-            int[] lenth = new int[] { dataArea[1] - dataArea[0], dataArea[3] - dataArea[2] };//数据区域长高
+            int[] length = new int[] { dataArea[1] - dataArea[0], dataArea[3] - dataArea[2] };//数据区域长高
 
             int[] row = BasFunction.Sum(arrayData, 2);//统计每行白色数量 
 
             int upper = 0;
-            // The scan covers lenth[0] rows, but the threshold is 4/5 of lenth[1]. Example:
-            // lenth[1] 200 needs more than 160 white pixels.
-            for (int i = 0; i < lenth[0]; i++)
+            // The scan covers length[0] rows, but the threshold is 4/5 of length[1]. Example:
+            // length[1] 200 needs more than 160 white pixels.
+            for (int i = 0; i < length[0]; i++)
             {
-                if (row[i] > lenth[1] * 4 / 5)
+                if (row[i] > length[1] * 4 / 5)
                 {
                     upper = i;
                     break;
@@ -1675,7 +1675,7 @@ namespace myBasicFunction
             }
 
             upperX = new int[2];
-            for (int i = 0; i < lenth[1]; i++)
+            for (int i = 0; i < length[1]; i++)
             {
                 if (arrayData[upper, i] > 0)
                 {
@@ -1684,7 +1684,7 @@ namespace myBasicFunction
                 }
             }
 
-            for (int i = upperX[0]; i < lenth[1]; i++)
+            for (int i = upperX[0]; i < length[1]; i++)
             {
                 if (arrayData[upper, i] == 0)
                 {

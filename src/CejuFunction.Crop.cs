@@ -1,5 +1,4 @@
 using OpenCvSharp;
-using OpenCvSharp.Flann;
 
 namespace myBasicFunction
 {
@@ -12,11 +11,11 @@ namespace myBasicFunction
         /// 裁剪左右无效区域
         /// </summary>
         /// <param name="imageContour">提取轮廓图像</param>
-        /// <param name="world">左右视觉</param>
+        /// <param name="direction">左右视觉</param>
         /// <param name="cropUpperBorder">提取上边界</param>
         /// <param name="cropLeftBorder">提取左边界</param>
         /// <param name="imageCrop">裁剪后图像</param>
-        public static void Crop(Mat imageContour, string world, out int cropUpperBorder, out int cropLeftBorder, out Mat imageCrop)
+        public static void Crop(Mat imageContour, string direction, out int cropUpperBorder, out int cropLeftBorder, out Mat imageCrop)
         {
             // Counts non-zero pixels per row so the first and last rows that hold any contour can
             // bound the crop vertically.
@@ -129,7 +128,7 @@ namespace myBasicFunction
 
             // Width rules: one band must be narrower than 500 columns, the other wider than 500,
             // and the gap between them wider than 100.
-            switch (world)
+            switch (direction)
             {
                 case "right":
                     if (valueLeft[1] - valueLeft[0] < 500 && valueLeft[3] - valueLeft[2] > 500)
