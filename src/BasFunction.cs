@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using OpenCvSharp;
 
 namespace myBasicFunction
@@ -324,7 +323,7 @@ namespace myBasicFunction
             for (int i = upperBound; i < lowerBound; i++)
             {
                 for (int j = leftBoundary; j < rightBoundary; j++)
-                    array2[i, j] = (int)array1[i, j];
+                    array2[i, j] = array1[i, j];
             }
             return array2;
         }
@@ -341,7 +340,7 @@ namespace myBasicFunction
            for (int i = upperBound; i < lowerBound; i++)
            {
                for (int j = leftBoundary; j < rightBoundary; j++)
-                   array2[i, j] = minute - (int)array1[i, j]; 
+                   array2[i, j] = minute - array1[i, j]; 
            }
            return array2;
        }

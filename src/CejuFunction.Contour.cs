@@ -1,7 +1,5 @@
 using OpenCvSharp;
 using System;
-using System.Collections.Generic;
-using System.Linq;
 
 namespace myBasicFunction
 {
@@ -39,7 +37,6 @@ namespace myBasicFunction
         {
             // Returns [first, last] column whose count is within 10 of the column maximum, i.e.
             // the full-height middle data band.
-            int rows = image.Rows;
             int cols = image.Cols;
             int[,] array = BasFunction.Mat2Array(image);
             array = BasFunction.ConversionRange(array);
@@ -291,7 +288,6 @@ namespace myBasicFunction
 
             int add = 0;
             BasFunction.Sum(row, out add);
-            averageCoordinateNew = 0;
             averageCoordinateNew = (double)add / lineNum;
         }
 
@@ -304,7 +300,6 @@ namespace myBasicFunction
         /// <param name="rightBorder">右边界</param>
         public static void ExtractLines(int[,] array, out double averageCoordinateNew, int leftBorder, int rightBorder, double averageCoordinate)     //由于局部边界有下凹状，故特修正、重找,可用于粗糙度区域定位
         {
-            int rows = array.GetLength(0);
             int cols = array.GetLength(1);
             int[] row = new int[cols];
             // Same downward re-search as the overload with line, without building the mask.
@@ -335,7 +330,6 @@ namespace myBasicFunction
 
             int add = 0;
             BasFunction.Sum(row, out add);
-            averageCoordinateNew = 0;
             averageCoordinateNew = (double)add / lineNum;
         }
 
@@ -348,7 +342,6 @@ namespace myBasicFunction
         /// <param name="rightBorder">右边界</param>
         public static void ExtractLines2(int[,] array, out double averageCoordinateNew, int leftBorder, int rightBorder, double averageCoordinate)     //粗糙度用边界函数
         {
-            int rows = array.GetLength(0);
             int cols = array.GetLength(1);
             int[] row = new int[cols];
             // This mirror version searches above averageCoordinate: the band starts at rows −50 to
@@ -383,7 +376,6 @@ namespace myBasicFunction
 
             int add = 0;
             BasFunction.Sum(row, out add);
-            averageCoordinateNew = 0;
             averageCoordinateNew = (double)add / lineNum;
         }
 
@@ -398,7 +390,6 @@ namespace myBasicFunction
         {
             // Same downward band as ExtractLines, but it records the first zero pixel in each
             // column, i.e. the end of the white run and not its start.
-            int rows = array.GetLength(0);
             int cols = array.GetLength(1);
             int[] row = new int[cols];
             int upperBoundNew = (int)averageCoordinate + 15;
@@ -428,7 +419,6 @@ namespace myBasicFunction
 
             int add = 0;
             BasFunction.Sum(row, out add);
-            averageCoordinateNew = 0;
             averageCoordinateNew = (double)add / lineNum;
         }
 
@@ -503,9 +493,7 @@ namespace myBasicFunction
             //统计点数量
             int num = 0;
             BasFunction.Count(array, out num);
-            // point is created with the count from Count, but Find returns its own array through
-            // out, so this size is not used.
-            int[,] point = new int[num, 2];
+            int[,] point;
             BasFunction.Find(array, out point);
 
             //匹配距离最近点坐标
@@ -589,7 +577,7 @@ namespace myBasicFunction
             //统计点数量
             int num = 0;
             BasFunction.Count(diameter, out num);
-            int[,] point = new int[num, 2];
+            int[,] point;
             BasFunction.Find(diameter, out point);
 
             double coarsenessTopValue = 0;
@@ -672,12 +660,10 @@ namespace myBasicFunction
 
             //纹理显著化
             double iterations = (rightBoundary - leftBoundary) * 0.3;
-            Mat horizontal = Cv2.GetStructuringElement(MorphShapes.Rect, new OpenCvSharp.Size((int)iterations, 1));
             Mat erode = new Mat();
-            Mat binary = new Mat(blur.Size(), blur.Type());
             // With Otsu the threshold value 0 is ignored, and Otsu picks the threshold from the
             // histogram.
-            binary = blur.Threshold(0, 255, ThresholdTypes.Otsu);//二值化
+            Mat binary = blur.Threshold(0, 255, ThresholdTypes.Otsu);//二值化
             Mat element = Cv2.GetStructuringElement(MorphShapes.Rect, new OpenCvSharp.Size(3, 3));
             Mat MorphologyResult = new Mat();
             Cv2.MorphologyEx(binary, MorphologyResult, MorphTypes.Open, element);
@@ -690,10 +676,9 @@ namespace myBasicFunction
             // Vertical Sobel (dy=1) keeps the horizontal edges of the eroded bands.
             Cv2.Sobel(erode, horizontalData, MatType.CV_16S, 0, 1, 3, 1, 0, BorderTypes.Default);
             Cv2.ConvertScaleAbs(horizontalData, horizontalDataConvert);
-            int[,] array = new int[rows, cols];
-            array = BasFunction.Mat2Array(horizontalDataConvert);
+            int[,] array = BasFunction.Mat2Array(horizontalDataConvert);
             array = BasFunction.ConversionRange(array);
-            int[,] find = new int[rows, cols];
+            int[,] find;
             meanOrdinate = 0;
 
             BasFunction.Find(array, out find);
@@ -741,17 +726,12 @@ namespace myBasicFunction
             Cv2.ConvertScaleAbs(blur, blur);
 
             //纹理显著化
-            double iterations = (rightBoundary - leftBoundary) * 0.3;
-            Mat horizontal = Cv2.GetStructuringElement(MorphShapes.Rect, new OpenCvSharp.Size((int)iterations, 1));
-            Mat erode = new Mat();
-            Mat binary = new Mat(blur.Size(), blur.Type());
-            binary = blur.Threshold(0, 255, ThresholdTypes.Otsu);//二值化
+            Mat binary = blur.Threshold(0, 255, ThresholdTypes.Otsu);//二值化
             Mat element = Cv2.GetStructuringElement(MorphShapes.Rect, new OpenCvSharp.Size(3, 3));
             Mat MorphologyResult = new Mat();
             Cv2.MorphologyEx(binary, MorphologyResult, MorphTypes.Open, element);
 
-            int[,] array = new int[rows, cols];
-            array = BasFunction.Mat2Array(MorphologyResult);
+            int[,] array = BasFunction.Mat2Array(MorphologyResult);
             array = BasFunction.ConversionRange(array);
             meanOrdinate = 0;
 
@@ -763,7 +743,7 @@ namespace myBasicFunction
             {
                 for (int j = 0; j < cols; j++)
                 {
-                    temp += +array[i, j];
+                    temp += array[i, j];
                 }
                 if (max < temp)
                 {
@@ -859,7 +839,7 @@ namespace myBasicFunction
             point.X = x;
             point.Y = y;
             // Value rounded to 2 decimals with a "um" suffix; x, y is the text baseline origin.
-            Cv2.PutText(image, (data).ToString() + "um", point, HersheyFonts.HersheyComplex, 0.8, color, 2);//字体相关参数
+            Cv2.PutText(image, data.ToString() + "um", point, HersheyFonts.HersheyComplex, 0.8, color, 2);//字体相关参数
         }
 
         /// <summary>
@@ -973,7 +953,7 @@ namespace myBasicFunction
             // become black.
             imageRed.CopyTo(maskBlack, ~imageContour);//掩膜生成，去除轮廓线内信息
 
-            Mat ROI = new Mat(rows, cols, imageRed.Type());//裁剪图像
+            Mat ROI;//裁剪图像
             BasFunction.InterceptMat(maskBlack, out ROI, upperBound, lowerBound, leftBound, rightBound);//裁剪
 
             Mat blur = new Mat(ROI.Size(), ROI.Type());
@@ -992,8 +972,6 @@ namespace myBasicFunction
             Mat erode = new Mat();
             Cv2.Erode(closing, erode, kernelErode);
 
-            Mat dataSobel = new Mat();
-            Sobel(erode, out dataSobel);
             result = new Mat(imageRed.Size(), imageRed.Type(), Scalar.All(0));//新建空白图像
 
             // Writes the processed ROI back at its original offset; all pixels outside the ROI
@@ -1015,7 +993,7 @@ namespace myBasicFunction
         /// <param name="upperWaist">上裂纹边界纵坐标点</param>
         public static void GetWaist(Mat imageContour, out int[] upperWaist, int upperBound, int lowerBound, int middle)
         {
-            Mat inter = new Mat();
+            Mat inter;
             // Uses the inverted contour, so the counts are of background pixels in the band.
             BasFunction.InterceptMat(~imageContour, out inter, upperBound, lowerBound, 0, imageContour.Cols);
             int[,] array = BasFunction.Mat2Array(inter);
@@ -1056,7 +1034,7 @@ namespace myBasicFunction
         /// <param name="lowerWaist">下裂纹边界纵坐标点</param>
         public static void GetLowerWaist(Mat imageContour, out int[] lowerWaist, int upperBound, int lowerBound, int[] dataArea)
         {
-            Mat inter = new Mat();
+            Mat inter;
             // The crop starts at column dataArea[0], so col is indexed from 0 and the loops below
             // move their image columns back by dataArea[0].
             BasFunction.InterceptMat(imageContour, out inter, upperBound - 10, lowerBound - 20, dataArea[0], dataArea[3]);
@@ -1200,7 +1178,7 @@ namespace myBasicFunction
         /// <param name="dataArea">数据区域横坐标边界数组</param>
         public static void DataArea2(Mat imageContour, out int[] dataArea)
         {
-            Mat imageFill = new Mat();
+            Mat imageFill;
             Fill(imageContour, out imageFill);
 
             int[,] array = BasFunction.Mat2Array(imageFill);
@@ -1275,7 +1253,6 @@ namespace myBasicFunction
         public static void ExtractVerticalLines(int[,] array, out double result, int upperBound, int lowerBound, double basic)
         {
             int rows = array.GetLength(0);
-            int cols = array.GetLength(1);
             int[] line = new int[rows];
 
             // The column window starts 50 to 20 columns left of basic (the first shift runs before
@@ -1348,7 +1325,6 @@ namespace myBasicFunction
         public static void ExtractVerticalLines2(int[,] array, out double result, int upperBound, int lowerBound, double basic)
         {
             int rows = array.GetLength(0);
-            int cols = array.GetLength(1);
             int[] line = new int[rows];
 
             // Mirror window to the right: columns basic+20 to basic+50, moving right by 5 per
@@ -1432,7 +1408,7 @@ namespace myBasicFunction
         /// <param name="direction">方向</param>
         public static void RemoveLightSiceng(Mat imageContour, Mat imageRed, out Mat result, string direction)
         {
-            Mat sobel = new Mat();
+            Mat sobel;
             Sobel(imageRed, out sobel);
             // Three erosions with a 1×3 kernel remove thin vertical gradient noise before the
             // column counts are taken.
