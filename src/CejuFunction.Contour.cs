@@ -659,7 +659,7 @@ namespace myBasicFunction
             Cv2.ConvertScaleAbs(blur, blur);
 
             //纹理显著化
-            double iterations = (rightBoundary - leftBoundary) * 0.3;
+            double kernelWidth = (rightBoundary - leftBoundary) * 0.3;
             Mat erode = new Mat();
             // With Otsu the threshold value 0 is ignored, and Otsu picks the threshold from the
             // histogram.
@@ -667,7 +667,7 @@ namespace myBasicFunction
             Mat element = Cv2.GetStructuringElement(MorphShapes.Rect, new OpenCvSharp.Size(3, 3));
             Mat MorphologyResult = new Mat();
             Cv2.MorphologyEx(binary, MorphologyResult, MorphTypes.Open, element);
-            Mat kernelErode = Cv2.GetStructuringElement(MorphShapes.Rect, new OpenCvSharp.Size((int)iterations / 4, 1));
+            Mat kernelErode = Cv2.GetStructuringElement(MorphShapes.Rect, new OpenCvSharp.Size((int)kernelWidth / 4, 1));
             Cv2.Erode(MorphologyResult, erode, kernelErode);
 
             //取边缘
